@@ -34,7 +34,7 @@ public class Head : Body
         // any frame rate.
         var deltaAngle = Mathf.Clamp(turnAngle, -snake.maxTurnAngle, snake.maxTurnAngle);
         // DeltaAngle gives the shortest signed difference, so turns wrap across ±180°.
-        angle = GameUtil.NormalizeAngle(angle + deltaAngle);
+        angle = EzUtil.NormalizeAngle(angle + deltaAngle);
     }
 	
     protected override void OnFixedUpdate()
@@ -63,7 +63,7 @@ public class Head : Body
 
     public void Turn(float deltaAngle)
     {
-        targetAngle = GameUtil.NormalizeAngle(angle + deltaAngle);
+        targetAngle = EzUtil.NormalizeAngle(angle + deltaAngle);
     }
 
     public void Reset()

@@ -15,7 +15,7 @@ public class PlayerController : SnakeController
                                       CrossPlatformInputManager.GetAxis("Vertical"));
         // Zero input keeps the last heading instead of snapping to angle 0.
         if (inputVector.magnitude > Mathf.Epsilon)
-            snake.targetAngle = GameUtil.NormalizeAngle(Mathf.Atan2(inputVector.y, inputVector.x) * Mathf.Rad2Deg);
+            snake.targetAngle = EzUtil.NormalizeAngle(Mathf.Atan2(inputVector.y, inputVector.x) * Mathf.Rad2Deg);
         // Activate on press and deactivate on release, so holding the button keeps the skill
         // active.
         if (CrossPlatformInputManager.GetButtonDown("Skill") || Input.GetKeyDown(KeyCode.Space))

@@ -28,17 +28,17 @@ public static class RectExtension
 			rect.height + bottom + top);
 	}
 
-	public static void Zoom (this Rect rect, float size)
+	public static void Zoom (this ref Rect rect, float size)
 	{
 		rect.Zoom(size, size, size, size);
 	}
 
-	public static void Zoom (this Rect rect, float left, float bottom)
+	public static void Zoom (this ref Rect rect, float left, float bottom)
 	{
 		rect.Zoom(left, bottom, left, bottom);
 	}
 
-	public static void Zoom (this Rect rect, float left, float bottom, float right, float top)
+	public static void Zoom (this ref Rect rect, float left, float bottom, float right, float top)
 	{
 		rect.x -= left;
 		rect.y -= bottom;
@@ -63,12 +63,12 @@ public static class RectExtension
 		return new Rect(x, y, w, h);
 	}
 
-	public static void Scale (this Rect rect, float scale)
+	public static void Scale (this ref Rect rect, float scale)
 	{
 		rect.Scale(scale, scale);
 	}
 
-	public static void Scale (this Rect rect, float scaleX, float scaleY)
+	public static void Scale (this ref Rect rect, float scaleX, float scaleY)
 	{
 		var w = rect.width * scaleX;
 		var h = rect.height * scaleY;
