@@ -40,7 +40,7 @@ public static class Program
 
     /// <summary>
     /// A new world with the player's data in prefsFile: layers, the collision matrix, the scenes, and
-    /// Home loaded.
+    /// Home loaded and started.
     /// </summary>
     public static void Start(string prefsFile)
     {
@@ -65,6 +65,7 @@ public static class Program
         Host.AddScene("Game", BuildGame);
         Host.AddScene("Shop", BuildShop);
         Host.LoadScene("Home");
+        Host.Run(1);
     }
 
     static GameObject Make(string name, Transform parent, params Type[] types)
@@ -92,6 +93,7 @@ public static class Program
     static GameObject Part(string name, Type script)
     {
         var part = Make(name, prefabs.transform, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), script);
+        part.GetComponent<CircleCollider2D>().radius = 0.25f;
         Make("Shadow", part.transform, typeof(SpriteRenderer));
         return part;
     }
@@ -115,8 +117,10 @@ public static class Program
         bulletPrefab.layer = BulletLayer;
         foodPrefab = Make("Food", prefabs.transform, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Food));
         foodPrefab.layer = FoodLayer;
+        foodPrefab.GetComponent<CircleCollider2D>().radius = 0.25f;
         toastPrefab = Label("Toast", prefabs.transform, typeof(Toast));
         coinHintPrefab = Label("CoinHint", prefabs.transform, typeof(CoinHint));
+        coinHintPrefab.GetComponent<Text>().text = "+1";
         Widget("Coin", coinHintPrefab.transform, typeof(Image));
         killsHintPrefab = Label("KillsHint", prefabs.transform, typeof(KillsHint));
         comboHintPrefab = Label("ComboHint", prefabs.transform, typeof(ComboHint));
