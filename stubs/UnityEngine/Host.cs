@@ -153,14 +153,28 @@ namespace UnityEngine
             Input.Clear();
         }
 
-        internal static IEnumerable<GameObject> Tree(GameObject root)
+        /// <summary>
+        /// The object and all below it, parents first.
+        /// </summary>
+        internal static List<GameObject> Tree(GameObject root, List<GameObject> list = null)
         {
-            return new[] { root }.Concat(root.transform.children.ToList().SelectMany(c => Tree(c.gameObject)));
+            list = list ?? new List<GameObject>();
+            list.Add(root);
+            foreach (var child in root.transform.children)
+            {
+                Tree(child.gameObject, list);
+            }
+            return list;
         }
 
         internal static IEnumerable<GameObject> All()
         {
-            return roots.ToList().SelectMany(t => Tree(t.gameObject)).Where(g => g.activeInHierarchy);
+            var list = new List<GameObject>();
+            foreach (var root in roots)
+            {
+                Tree(root.gameObject, list);
+            }
+            return list.Where(g => g.activeInHierarchy);
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
@@ -193,7 +207,7 @@ namespace UnityEngine
 
         internal static void Broadcast(GameObject root, string message, object value)
         {
-            foreach (var gameObject in Tree(root).ToList())
+            foreach (var gameObject in Tree(root))
             {
                 gameObject.SendMessage(message, value);
             }
@@ -306,7 +320,7 @@ namespace UnityEngine
             {
                 gameObject.transform.Move(null);
                 roots.Remove(gameObject.transform);
-                foreach (var g in Tree(gameObject).ToList())
+                foreach (var g in Tree(gameObject))
                 {
                     g.destroyed = true;
                 }
