@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -38,20 +39,25 @@ public class AIController : SnakeController
     }
 
     /// <summary>
-    /// A border or another snake ahead goes to the skill first; else the snake turns away from it, at
-    /// most evadeTriesLimit times within evadeTimeLimit.
+    /// The nearest border or other snake between the head and its probe goes to the skill first; else
+    /// the snake turns away from it, at most evadeTriesLimit times within evadeTimeLimit.
     /// </summary>
     void Probe()
     {
         var manager = GameManager.instance;
         var controller = GameController.GetInstance();
-        var head = snake.head;
-        var block = controller.FindBlock(Ahead(snake), manager.probeScale * snake.scale / 2, 1 << snake.gameObject.layer);
-        if (block == null)
+        var head = snake.head.position;
+        var ahead = Ahead(snake);
+        var radius = manager.probeScale * snake.scale / 2;
+        var min = new Vector2(Mathf.Min(head.x, ahead.x) - radius, Mathf.Min(head.y, ahead.y) - radius);
+        var max = new Vector2(Mathf.Max(head.x, ahead.x) + radius, Mathf.Max(head.y, ahead.y) + radius);
+        var count = controller.FindBlocks(min, max, found, 1 << snake.gameObject.layer);
+        if (count == 0)
             return;
+        var block = found.Take(count).OrderBy(c => Vector2.Distance(head, c.transform.position)).First();
         var handled = controller.IsBorder(block.gameObject)
-            ? skill.OnEvadeForBorder(manager.worldRadius - Mathf.Max(Mathf.Abs(head.position.x), Mathf.Abs(head.position.y)))
-            : skill.OnEvadeForSnake(Vector2.Distance(head.position, block.transform.position) - snake.scale);
+            ? skill.OnEvadeForBorder(manager.worldRadius - Mathf.Max(Mathf.Abs(head.x), Mathf.Abs(head.y)))
+            : skill.OnEvadeForSnake(Vector2.Distance(head, block.transform.position) - snake.scale / 2);
         if (handled)
             return;
         if (Time.time - evadeTime > manager.evadeTimeLimit)
@@ -60,7 +66,7 @@ public class AIController : SnakeController
         {
             evadeTries++;
             evadeTime = Time.time;
-            snake.Turn(head.AngleTo(block.transform) > 0 ? -90 : 90);
+            snake.Turn(snake.head.AngleTo(block.transform) > 0 ? -90 : 90);
         }
     }
 
