@@ -149,4 +149,18 @@ public class RuleTests : World
         Run("wait 60");
         Assert.Equal(Manager.maxScale - Manager.shrinkSpeed, Player.scale, 2);
     }
+
+    [Fact]
+    public void OnlySmartComputerSnakesTurnAwayFromTheBorderAhead()
+    {
+        Manager.scanInterval = 1000;
+        Play();
+        foreach (var snake in new[] { Snakes.First(s => !s.isPlayer && s.smart), Snakes.First(s => !s.smart) })
+        {
+            snake.head.transform.position = new Vector2(13, 0);
+            snake.head.angle = snake.head.targetAngle = 0;
+            Run("wait 2");
+            Assert.Equal(snake.smart, snake.targetAngle != 0);
+        }
+    }
 }
