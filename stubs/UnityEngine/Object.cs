@@ -251,11 +251,6 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-        }
-
         internal override bool IsDestroyed
         {
             get { return destroyed || gameObject.destroyed; }

@@ -162,12 +162,6 @@ namespace UnityEngine
             data.strings[key] = value;
             Save();
         }
-
-        public static void DeleteAll()
-        {
-            data = new Data();
-            Save();
-        }
     }
 
     public static class JsonUtility
