@@ -229,6 +229,8 @@ public class Snake : MonoBehaviour
     /// </summary>
     public void Kill(Snake victim)
     {
+        if (!victim.alive)
+            return;
         var controller = GameController.GetInstance();
         victim.Die();
         kills++;

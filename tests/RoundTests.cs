@@ -132,6 +132,20 @@ public class RoundTests : World
     }
 
     [Fact]
+    public void AHeadIntoTwoBodiesAtOnceGivesOneKill()
+    {
+        Play();
+        var victim = Snakes.First(s => !s.isPlayer);
+        var last = Player.lastBody;
+        victim.head.transform.position = (last.position + last.prevBody.position) / 2;
+        Run("wait 1");
+        Assert.False(victim.alive);
+        Assert.Equal(1, Player.kills);
+        Assert.Equal(1, Printed("Sound: kill"));
+        Assert.Null(GameObject.Find("Canvas/ComboHints/ComboHint(Clone)"));
+    }
+
+    [Fact]
     public void LeaderboardSortsByScoreAndTintsThePlayersRow()
     {
         Play();
