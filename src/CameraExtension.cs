@@ -3,8 +3,8 @@ using UnityEngine;
 public static class CameraExtension
 {
 	/// <summary>
-	/// The longer side spans orthographicSize each way from the origin; e.g. size 5, aspect 2 gives
-	/// (-5, -2.5, 10, 5).
+	/// orthographicSize is the half-height and the width follows the aspect; e.g. size 5, aspect 2 gives
+	/// (-10, -5, 20, 10).
 	/// </summary>
 	public static Rect GetWorldRect (this Camera camera)
 	{
@@ -12,7 +12,7 @@ public static class CameraExtension
 		float halfHeight = camera.orthographicSize;
 		if (camera.aspect > 1f)
 		{
-			halfHeight = halfWidth / camera.aspect;
+			halfWidth = halfHeight * camera.aspect;
 		}
 		else if (camera.aspect < 1f)
 		{

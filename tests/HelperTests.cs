@@ -22,7 +22,7 @@ public class HelperTests
         Host.Reset();
         var camera = new GameObject("Camera", typeof(Camera)).GetComponent<Camera>();
         camera.aspect = 2;
-        Assert.Equal(new Rect(-5, -2.5f, 10, 5), camera.GetWorldRect());
+        Assert.Equal(new Rect(-10, -5, 20, 10), camera.GetWorldRect());
         var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
         var rectTransform = (RectTransform)canvas.transform;
         rectTransform.sizeDelta = new Vector2(800, 600);
