@@ -13,7 +13,7 @@ public class Head : Body
 
     public static Head Create(Sprite sprite, Sprite shadowSprite)
     {
-        var obj = GameObject.Instantiate(GameManager.instance.headPrefab) as GameObject;
+        var obj = GameObject.Instantiate(GameManager.instance.headPrefab);
         var head = obj.GetComponent<Head>();
         head.sprite = sprite;
         head.shadowSprite = shadowSprite;
