@@ -45,7 +45,7 @@ public class Skin
 
     public bool IsRandom()
     {
-        return name == "random";
+        return name == GameManager.RANDOM_SKIN;
     }
 
     /// <summary>
