@@ -101,8 +101,8 @@ public class GameController : MonoBehaviour {
 
 		// The snake layer mask counts down from "Snake0". For example, if Snake0 is layer 20 and
 		// maxSnakes is 4, bits 20, 19, 18 and 17 are set.
-		int MaxLayer = LayerMask.NameToLayer("Snake0");
-		for (int i = MaxLayer ; i > MaxLayer - GameManager.instance.maxSnakes; --i) {
+		int maxLayer = LayerMask.NameToLayer("Snake0");
+		for (int i = maxLayer ; i > maxLayer - GameManager.instance.maxSnakes; --i) {
 			snakeLayerMask |= 1 << i;
 		}
 
